@@ -38,7 +38,7 @@ namespace Jalterex.FirmwareUpdater
       while (retryAttempt < _retryCount)
       {
         /* Wait for reconnect */
-        await Tasks.Delay(200, cancellationToken).ConfigureAwait(false);
+        await Task.Delay(200, cancellationToken).ConfigureAwait(false);
 
         /* Open port */
         if (!await port.OpenAsync(cancellationToken).ConfigureAwait(false))
@@ -48,7 +48,7 @@ namespace Jalterex.FirmwareUpdater
         if (await EnterTransparentMode(port, cancellationToken).ConfigureAwait(false))
         {
           /* Wait for bootloader */
-          await Tasks.Delay(200, cancellationToken).ConfigureAwait(false);
+          await Task.Delay(200, cancellationToken).ConfigureAwait(false);
 
           // Returns Ok as soon as either check confirms the bootloader. The regex read below runs
           // only when this one reports false.

@@ -1,0 +1,12 @@
+namespace Jalterex.FirmwareUpdater
+{
+  /// <summary>
+  /// Device families.
+  /// </summary>
+  public enum DeviceType
+  {
+    Unknown,
+    FMB,
+    TSM
+  }
+}

@@ -1,0 +1,11 @@
+namespace Jalterex.FirmwareUpdater
+{
+  /// <summary>
+  /// Port types.
+  /// </summary>
+  public enum PortType
+  {
+    COM,
+    BlueTooth
+  }
+}

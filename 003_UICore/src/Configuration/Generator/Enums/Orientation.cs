@@ -1,0 +1,11 @@
+namespace Configuration.Generator.Enums
+{
+    /// <summary>
+    /// Layout direction, in the order of the WPF values.
+    /// </summary>
+    public enum Orientation
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,4 @@
+namespace Configuration.Generator.Extensions
+{
+    // Imported by IntegerUpDownControl; it holds no type.
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Configuration.Generator.Shared.XmlModels
+{
+    public class IoConfiguration
+    {
+        public List<IoItem> IoItems { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Configuration.Generator.Shared.XmlModels.RangeSlider
+{
+    public class RangeSliderThumb
+    {
+        public int ParameterId { get; set; }
+        public string LocalizationId { get; set; }
+    }
+}

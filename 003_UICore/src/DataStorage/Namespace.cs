@@ -1,0 +1,4 @@
+namespace UI.Core.DataStorage
+{
+    // Imported by TableLabelControl; it holds no type.
+}

@@ -1,0 +1,4 @@
+namespace UI.Core.Extensions
+{
+    // Imported by FileTransferControl; it holds no type.
+}

@@ -1,0 +1,25 @@
+using Configuration.Generator.Conventions;
+using Configuration.Generator.Shared.XmlModels;
+
+namespace UI.Core.Factory.Controls
+{
+    /// <summary>
+    /// Edits a numeric parameter bit by bit; the view shows the bits of the property value.
+    /// </summary>
+    public class BitMaskControl : LabeledControlBase
+    {
+        public override ControlType ControlType => ControlType.BitMask;
+
+        public static BitMaskControl Create(UiControl uiControl)
+        {
+            return new BitMaskControl
+            {
+                ValidationRule = uiControl.Validate,
+                Disabled = uiControl.Disabled,
+                ReadOnly = uiControl.ReadOnly,
+                Property = PropertyVault.Default.GenerateProperty(uiControl),
+                LabelControl = LabelControl.Create(uiControl)
+            };
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace UI.Core.Helpers.Types
+{
+    public interface IRuleMessageCreator
+    {
+        (string message, string title) Create(string messageLocalizationKey, string rulePropertyLocalizationKey);
+    }
+}

@@ -1,0 +1,4 @@
+namespace UI.Core.Utils
+{
+    // Imported by CustomIoControl; it holds no type.
+}

@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task NoArgumentListsThePortNames()
+        public async Task No_argument_lists_the_port_names()
         {
             var (code, output) = await Run();
 
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task EntersBootModeOverSerialPort()
+        public async Task Enters_boot_mode_over_a_serial_port()
         {
             using var device = new DeviceServer(null, null);
             device.ListenPty("COM71");
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task EntersBootModeOverBluetooth()
+        public async Task Enters_boot_mode_over_Bluetooth()
         {
             using var device = new DeviceServer(null, null);
             StandIn.MapBluetooth("00:80:E1:00:01:01", device.ListenTcp());
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task PortThatCannotOpenGivesError()
+        public async Task Port_that_cannot_open_gives_Error()
         {
             var (code, output) = await Run("COM_NO_SUCH_PORT");
 
@@ -73,7 +73,7 @@ namespace Tests
         [Theory]
         [InlineData("not-a-port")]
         [InlineData("COM71", "XYZ")]
-        public async Task BadArgumentExitsWithTwo(params string[] args)
+        public async Task Bad_argument_exits_with_two(params string[] args)
         {
             var (code, _) = await Run(args);
 
@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task SilentDeviceGivesTimeoutAfterTheRetries()
+        public async Task Silent_device_gives_Timeout_after_the_retries()
         {
             using var device = new DeviceServer(null, null, silent: true);
             StandIn.MapBluetooth("00:80:E1:00:01:02", device.ListenTcp());
@@ -102,7 +102,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task SecondCallWhileOneRunsFailsAtOnce()
+        public async Task Second_call_while_one_runs_fails_at_once()
         {
             using var device = new DeviceServer(null, null, silent: true);
             IPort port = await OpenBluetooth(device, "00:80:E1:00:01:03");
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task ReadsWithATimeoutEndEmptyWhenNoDataComes()
+        public async Task Reads_with_a_timeout_end_empty_when_no_data_comes()
         {
             using var device = new DeviceServer(null, null, silent: true);
             IPort port = await OpenBluetooth(device, "00:80:E1:00:01:04");
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task ExecuteSendsACommandAndMatchesTheReply()
+        public async Task Execute_sends_a_command_and_matches_the_reply()
         {
             using var device = new DeviceServer(null, null);
             IPort port = await OpenBluetooth(device, "00:80:E1:00:01:05");
@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task WaitsForArrivalAndRemovalOverBluetooth()
+        public async Task Waits_for_arrival_and_removal_over_Bluetooth()
         {
             int tcp = StandIn.FreePort();
             StandIn.MapBluetooth("00:80:E1:00:01:06", tcp);
@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NamesThatAreNoPortThrow()
+        public void Names_that_are_no_port_throw()
         {
             Assert.Throws<ArgumentNullException>(() => PortFactory.Default.Create(null));
             Assert.Throws<ArgumentException>(() => PortFactory.Default.Create("com7"));
@@ -180,7 +180,7 @@ namespace Tests
         [InlineData("1.2.3-beta", "1.2.3")]
         [InlineData("03.27.10.Rev.01", "3.27.10")]
         [InlineData("beta", "0.0")]
-        public void ParsesTheLeadingVersionAndKeepsTheText(string text, string version)
+        public void Parses_the_leading_version_and_keeps_the_text(string text, string version)
         {
             Device device = Device.Create(DeviceType.FMB, "350000000000001", text);
 
@@ -189,7 +189,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WithTypeCopiesOnlyOnChange()
+        public void WithType_copies_only_on_change()
         {
             Device device = Device.Create(DeviceType.Unknown, "350000000000001", "1.2");
 

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using Jalterex.FirmwareUpdater;
+using Tests.Support;
 using UI.Core.Communication;
 using Xunit;
 
@@ -106,11 +107,7 @@ namespace Tests.UICore
                 var device = new Connection(silent);
                 var tcpPort = device._server.ListenTcp();
 
-                // Other tests' addresses stay mapped; only this address is pointed at this server.
-                var others = (Environment.GetEnvironmentVariable("BLUETOOTH_STANDIN") ?? string.Empty)
-                    .Split(';', StringSplitOptions.RemoveEmptyEntries)
-                    .Where(x => !x.StartsWith(Address, StringComparison.OrdinalIgnoreCase));
-                Environment.SetEnvironmentVariable("BLUETOOTH_STANDIN", string.Join(";", others.Append($"{Address}=127.0.0.1:{tcpPort}")));
+                StandIn.MapBluetooth(Address, tcpPort);
 
                 device._port = PortFactory.Default.Create(Address);
                 Assert.True(await device._port.OpenAsync(5000));

@@ -89,6 +89,8 @@ namespace Tests
             Assert.Equal("NoSuchKey", "NoSuchKey".Translate());
             Assert.Equal("Heckantrieb (km/h)", Translator.TranslateWithUnits("RWD", "km/h"));
             Assert.Equal("Heckantrieb", Translator.TranslateWithUnits("RWD", null));
+            // An element without a label has no key.
+            Assert.Null(Translator.Translate(null));
         }
 
         [Fact]

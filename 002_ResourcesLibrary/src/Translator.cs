@@ -14,7 +14,8 @@ namespace ResourcesLibrary
         /// </summary>
         public static string Translate(this string key, string defaultValue = null)
         {
-            if (_translator == null)
+            // Elements without a label have no key to look up.
+            if (_translator == null || key == null)
             {
                 return defaultValue ?? key;
             }

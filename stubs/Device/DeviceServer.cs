@@ -139,9 +139,10 @@ namespace DeviceStandIn
                             return "ERROR no such file\r";
                         File.Delete(PathOf(args[1]));
                         return "OK\r";
-                    case "fileput" when args.Length == 4:
+                    case "fileput" when args.Length == 3 || args.Length == 4:
                     {
-                        byte[] bytes = Convert.FromBase64String(args[3]);
+                        // An empty file has no data field.
+                        byte[] bytes = Convert.FromBase64String(args.Length == 4 ? args[3] : string.Empty);
                         if (Crc16.ComputeChecksum(bytes).ToString(CultureInfo.InvariantCulture) != args[2])
                             return "ERROR crc mismatch\r";
                         string path = PathOf(args[1]);

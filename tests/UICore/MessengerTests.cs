@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using Configuration.Generator.Shared.XmlModels;
 using UI.Core.Communication.Events.Notification;
 using UI.Core.Converters;
 using UI.Core.EventMessenger;
 using UI.Core.Factory;
+using UI.Core.Factory.DynamicProperties;
 using UI.Core.Helpers.Types;
 using WPF.Base;
 using Xunit;
@@ -89,6 +91,36 @@ namespace Tests.UICore
             PropertyVault.Default.UpdateProperty(9203, 2);
             Assert.True(enabledOnZero.Disabled);
             Assert.False(disabledOnZero.Disabled);
+        }
+
+        private sealed class ListSource : Model
+        {
+            public ObservableCollection<DynamicPropertyBase> Values { get; } = new ObservableCollection<DynamicPropertyBase>();
+        }
+
+        private sealed class ComboTarget
+        {
+            public IEnumerable<DynamicPropertyBase> Collection { get; set; }
+            public bool Disabled { get; set; }
+        }
+
+        // As a drop-down list placed before its list, and a rule on the list's first item (the
+        // combo box items, which load WPF, are left out).
+        [Fact]
+        public void List_and_vault_property_of_one_id_reach_their_own_subscribers()
+        {
+            var combo = new ComboTarget();
+            Messenger.Instance.Subscribe(combo, x => x.Collection, 9205);
+            Messenger.Instance.Subscribe(combo, x => x.Disabled, 9205, new DisableControlConverter(), "a");
+            var list = new ListSource();
+            list.Values.Add(PropertyVault.Default.GenerateProperty(9205, new UiControl { ParameterType = "string" }, "a"));
+
+            Messenger.Instance.Register<ListSource, ObservableCollection<DynamicPropertyBase>>(list, x => x.Values, 9205);
+
+            Assert.Same(list.Values, combo.Collection);
+            Assert.True(combo.Disabled);
+            PropertyVault.Default.UpdateProperty(9205, "b");
+            Assert.False(combo.Disabled);
         }
 
         [Fact]

@@ -76,6 +76,16 @@ namespace Tests.UICore
         }
 
         [Fact]
+        public void Text_without_a_default_is_not_modified_until_set()
+        {
+            var property = Vault.GenerateProperty(new UiControl { ParameterId = 9114, ParameterType = "string" });
+            Assert.False(property.WasModified);
+
+            Vault.UpdateProperty(9114, "x");
+            Assert.True(property.WasModified);
+        }
+
+        [Fact]
         public void Dependencies_see_accepted_values_only()
         {
             var property = Vault.GenerateProperty(new UiControl { ParameterId = 9113, Max = 50 });

@@ -16,8 +16,6 @@ namespace UI.Core.Controls
         public PrioritySwitchItem(string collectionName, string propertyId)
         {
             CollectionName = collectionName;
-            // The key is built before Value can be set by the caller, so it always ends in "[0]"
-            // unless Value is set elsewhere first.
             LocalizationKey = $"{CollectionName}[{Value}]";
             Text = Translator.Translate(LocalizationKey);
             PropertyId = propertyId;
@@ -26,7 +24,12 @@ namespace UI.Core.Controls
         public int Value
         {
             get => _value;
-            set => SetProperty(ref _value, value);
+            // The caller sets Value after construction, so the key and text follow it.
+            set => SetProperty(ref _value, value, () =>
+            {
+                LocalizationKey = $"{CollectionName}[{value}]";
+                Text = Translator.Translate(LocalizationKey);
+            });
         }
 
         public string CollectionName

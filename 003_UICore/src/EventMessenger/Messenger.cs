@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
@@ -9,8 +10,10 @@ namespace UI.Core.EventMessenger
 {
     /// <summary>
     /// Links values by parameter id: each id has one source, a registered object or a vault
-    /// property, whose value reaches every subscriber of that id. Send hands a message to the
-    /// handlers of its type.
+    /// property, whose value reaches every subscriber of that id. A list registered under the id
+    /// of its first item is a source of its own: collections go to subscribers whose property
+    /// holds a collection, other values to the rest. Send hands a message to the handlers of its
+    /// type.
     /// </summary>
     public class Messenger
     {
@@ -24,11 +27,12 @@ namespace UI.Core.EventMessenger
         private class Subscription
         {
             public Action<object> Set;
+            public bool TakesCollection;
             public IParameterConverter Converter;
             public object Parameter;
         }
 
-        private readonly Dictionary<int, Source> _sources = new Dictionary<int, Source>();
+        private readonly Dictionary<(int, bool), Source> _sources = new Dictionary<(int, bool), Source>();
         private readonly Dictionary<int, List<Subscription>> _subscriptions = new Dictionary<int, List<Subscription>>();
         private readonly Dictionary<Type, List<Delegate>> _handlers = new Dictionary<Type, List<Delegate>>();
 
@@ -42,7 +46,8 @@ namespace UI.Core.EventMessenger
         public void Register<TSource, TProperty>(TSource source, Expression<Func<TSource, TProperty>> sourceProperty, int parameterId, IParameterConverter converter = null)
             where TSource : INotifyPropertyChanged
         {
-            if (_sources.TryGetValue(parameterId, out var previous))
+            var key = (parameterId, IsCollection(typeof(TProperty)));
+            if (_sources.TryGetValue(key, out var previous))
             {
                 previous.Notifier.PropertyChanged -= previous.Handler;
             }
@@ -53,11 +58,11 @@ namespace UI.Core.EventMessenger
                 Notifier = source,
                 Read = () => converter == null ? read(source) : converter.Convert(read(source), null)
             };
-            entry.Handler = (sender, args) => Publish(parameterId, entry);
+            entry.Handler = (sender, args) => Publish(key, entry);
             source.PropertyChanged += entry.Handler;
-            _sources[parameterId] = entry;
+            _sources[key] = entry;
 
-            Publish(parameterId, entry);
+            Publish(key, entry);
         }
 
         /// <summary>
@@ -71,6 +76,7 @@ namespace UI.Core.EventMessenger
             var subscription = new Subscription
             {
                 Set = value => property.SetValue(target, value),
+                TakesCollection = IsCollection(property.PropertyType),
                 Converter = converter,
                 Parameter = converterParameter
             };
@@ -82,7 +88,7 @@ namespace UI.Core.EventMessenger
             }
             subscriptions.Add(subscription);
 
-            if (_sources.TryGetValue(parameterId, out var source))
+            if (_sources.TryGetValue((parameterId, subscription.TakesCollection), out var source))
             {
                 Deliver(subscription, source.Read());
             }
@@ -114,9 +120,9 @@ namespace UI.Core.EventMessenger
             handlers.Add(handler);
         }
 
-        private void Publish(int parameterId, Source source)
+        private void Publish((int ParameterId, bool IsCollection) key, Source source)
         {
-            if (!_subscriptions.TryGetValue(parameterId, out var subscriptions))
+            if (!_subscriptions.TryGetValue(key.ParameterId, out var subscriptions))
             {
                 return;
             }
@@ -124,8 +130,16 @@ namespace UI.Core.EventMessenger
             var value = source.Read();
             foreach (var subscription in subscriptions.ToArray())
             {
-                Deliver(subscription, value);
+                if (subscription.TakesCollection == key.IsCollection)
+                {
+                    Deliver(subscription, value);
+                }
             }
+        }
+
+        private static bool IsCollection(Type type)
+        {
+            return type != typeof(string) && typeof(IEnumerable).IsAssignableFrom(type);
         }
 
         private static void Deliver(Subscription subscription, object value)

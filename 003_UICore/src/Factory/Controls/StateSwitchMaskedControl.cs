@@ -73,11 +73,10 @@ namespace UI.Core.Factory.Controls
                 {
                     string mask = _mask;
 
-                    // An odd length gets a "0" inserted before the last digit, e.g. "123" becomes
-                    // "1203".
+                    // An odd length gets a leading "0", e.g. "123" becomes "0123".
                     if (mask.Length % 2 > 0)
                     {
-                        mask = mask.Insert(mask.Length - 1, "0");
+                        mask = mask.Insert(0, "0");
                     }
 
                     // An all-zero single byte adds no allowed values; longer zero masks still pass

@@ -122,7 +122,7 @@ namespace UI.Core.Factory.DynamicProperties
         /// <summary>
         /// Compares by Equals, so Value must not be null here.
         /// </summary>
-        public override bool WasModified => !Value.Equals(OldValue);
+        public override bool WasModified => !Equals(Value, OldValue);
         /// <summary>
         /// Read-only properties keep their value; the default goes through the converter before it
         /// is assigned.

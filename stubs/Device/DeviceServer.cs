@@ -179,6 +179,8 @@ namespace DeviceStandIn
         public void Dispose()
         {
             _disposed = true;
+            if (_link != null)
+                File.Delete(_link);
             _listener?.Stop();
             lock (_resources)
             {
@@ -186,9 +188,6 @@ namespace DeviceStandIn
                     resource.Dispose();
                 _resources.Clear();
             }
-
-            if (_link != null)
-                File.Delete(_link);
         }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace DeviceStandIn
@@ -38,8 +39,9 @@ namespace DeviceStandIn
 
             using var device = new DeviceServer(root, io, silent);
             using var stop = new ManualResetEventSlim();
-            Console.CancelKeyPress += (o, e) => { e.Cancel = true; stop.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (o, e) => device.Dispose();
+            // Ctrl+C or kill stops the device; leaving Main disposes it, which removes the symlink.
+            using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, x => { x.Cancel = true; stop.Set(); });
+            using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, x => { x.Cancel = true; stop.Set(); });
             if (pty != null)
             {
                 device.ListenPty(pty);

@@ -7,13 +7,17 @@ using System.Threading.Tasks;
 using DeviceStandIn;
 using Jalterex.FirmwareUpdater;
 using Tests.Support;
+using UI.Core;
 using UI.Core.Communication;
+using UI.Core.Device;
 using Xunit;
 
 namespace Tests.UICore
 {
     /// <summary>
-    /// CommandExecutor over a real Bluetooth port against the device stand-in on TCP (jobs 22, 23).
+    /// The shared CommandExecutor, as the program takes it from ResourceLocator, over the
+    /// connected device's Bluetooth port (CurrentDevice.Port) against the device stand-in on TCP
+    /// (jobs 22, 23). Tests of one class run one at a time, so they share CurrentDevice.
     /// </summary>
     public class CommandExecutorTests
     {
@@ -71,6 +75,16 @@ namespace Tests.UICore
         }
 
         [Fact]
+        public async Task No_device_connected_gives_a_failure_and_sends_nothing()
+        {
+            ResourceLocator.GetInstance<CurrentDevice>().Port = null;
+
+            var result = await ResourceLocator.GetInstance<CommandExecutor>().RequestFileInfo("test.bin", CancellationToken.None);
+
+            Assert.Equal("No device is connected, 'fileinfo' was not sent", result.Error);
+        }
+
+        [Fact]
         public async Task Silent_device_gives_a_failure_when_the_wait_ends()
         {
             await using var device = await Connection.StartAsync(silent: true);
@@ -111,12 +125,14 @@ namespace Tests.UICore
 
                 device._port = PortFactory.Default.Create(Address);
                 Assert.True(await device._port.OpenAsync(5000));
-                device.Executor = new CommandExecutor(device._port);
+                ResourceLocator.GetInstance<CurrentDevice>().Port = device._port;
+                device.Executor = ResourceLocator.GetInstance<CommandExecutor>();
                 return device;
             }
 
             public async ValueTask DisposeAsync()
             {
+                ResourceLocator.GetInstance<CurrentDevice>().Port = null;
                 await _port.CloseAsync(1000);
                 (_port as IDisposable)?.Dispose();
                 _server.Dispose();

@@ -119,9 +119,6 @@ namespace UI.Core.Factory.DynamicProperties
             Dependencies = new ObservableCollection<Action<object>>();
             Converter = _defaultConverter;
         }
-        /// <summary>
-        /// Compares by Equals, so Value must not be null here.
-        /// </summary>
         public override bool WasModified => !Equals(Value, OldValue);
         /// <summary>
         /// Read-only properties keep their value; the default goes through the converter before it

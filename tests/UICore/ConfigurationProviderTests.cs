@@ -38,7 +38,12 @@ namespace Tests.UICore
     <RangeSliderModel><MaxValue>100</MaxValue><Thumbs><RangeSliderThumb><ParameterId>401</ParameterId></RangeSliderThumb></Thumbs></RangeSliderModel>
   </UiControls>
   <IoConfigurations>
-    <IoConfiguration><IoItems><IoItem><Name>Din1</Name><IoId>1</IoId><CustomIoItemName>Inputs</CustomIoItemName></IoItem></IoItems></IoConfiguration>
+    <IoConfiguration>
+      <IoItems><IoItem><Name>Din1</Name><IoId>1</IoId><StartId>50000</StartId><Units>V</Units><SmsEventId>7</SmsEventId><CustomIoItemName>Inputs</CustomIoItemName></IoItem></IoItems>
+      <Priority><Label>Priority</Label><Offset>0</Offset><Default>1</Default></Priority>
+      <HighLevel><Offset>2</Offset><ParameterType>double</ParameterType></HighLevel>
+      <CustomOptions><UiControl><Offset>9</Offset></UiControl></CustomOptions>
+    </IoConfiguration>
   </IoConfigurations>
 </DeviceConfiguration>";
 
@@ -65,7 +70,11 @@ namespace Tests.UICore
             Assert.Equal(201, Assert.IsType<TextBox>(table.Columns[0].UiControls[0]).ParameterId);
             Assert.Equal(typeof(string), Assert.IsType<List>(configuration.UiControls[2]).ListConfiguration.ListType);
             Assert.Equal(401, Assert.IsType<RangeSliderModel>(configuration.UiControls[3]).Thumbs[0].ParameterId);
-            Assert.Equal("Inputs", configuration.IoConfigurations[0].IoItems[0].CustomIoItemName);
+            var io = configuration.IoConfigurations[0];
+            Assert.Equal(("Inputs", 50000, "V", 7), (io.IoItems[0].CustomIoItemName, io.IoItems[0].StartId, io.IoItems[0].Units, io.IoItems[0].SmsEventId));
+            Assert.Equal(("Priority", 0, "1"), (io.Priority.Label, io.Priority.Offset, io.Priority.Default));
+            Assert.Equal((2, "double"), (io.HighLevel.Offset, io.HighLevel.ParameterType));
+            Assert.Equal(9, Assert.Single(io.CustomOptions).Offset);
         }
 
         [Theory]

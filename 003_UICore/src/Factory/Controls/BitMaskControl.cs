@@ -21,5 +21,17 @@ namespace UI.Core.Factory.Controls
                 LabelControl = LabelControl.Create(uiControl)
             };
         }
+
+        public static BitMaskControl Create(int parameterId, UiControl uiControl, object defaultValue)
+        {
+            return new BitMaskControl
+            {
+                ValidationRule = uiControl.Validate,
+                Disabled = uiControl.Disabled,
+                ReadOnly = uiControl.ReadOnly,
+                Property = PropertyVault.Default.GenerateProperty(parameterId, uiControl, defaultValue),
+                LabelControl = LabelControl.Create(uiControl)
+            };
+        }
     }
 }

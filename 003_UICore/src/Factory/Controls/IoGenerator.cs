@@ -21,7 +21,8 @@ namespace UI.Core.Factory.Controls
 
         /// <summary>
         /// Adds one item per IO element, labelled with its name, with the element's visibility
-        /// rules. isCustomIo is accepted for the callers; every item is created the same way.
+        /// rules and one control per setting whose template the configuration holds; the custom
+        /// options only in custom IO tables.
         /// </summary>
         public void CreateControls(IoConfiguration ioConfiguration, bool isCustomIo)
         {
@@ -32,12 +33,40 @@ namespace UI.Core.Factory.Controls
                 var trackItem = new IoTrackItem
                 {
                     Name = LabelControl.Create(ioItem.Name, ioItem.IoId),
-                    IoId = ioItem.IoId
+                    IoId = ioItem.IoId,
+                    Units = LabelControl.Create(ioItem.IoId, ioItem.Units),
+                    SmsEventId = ioItem.SmsEventId,
+                    Priority = Create(ioItem, ioConfiguration.Priority, StateSwitchControl.CreateIo),
+                    Operand = Create(ioItem, ioConfiguration.Operand, ComboBoxControl.Create),
+                    HighLevel = Create(ioItem, ioConfiguration.HighLevel, (id, template, value) => DoubleUpDownControl.Create(id, template, value, nameof(IoTrackItem.HighLevel))),
+                    LowLevel = Create(ioItem, ioConfiguration.LowLevel, (id, template, value) => DoubleUpDownControl.Create(id, template, value, nameof(IoTrackItem.LowLevel))),
+                    EventOnly = Create(ioItem, ioConfiguration.EventOnly, StateSwitchControl.CreateIo),
+                    AveragingConstant = Create(ioItem, ioConfiguration.AveragingConstant, (id, template, value) => DoubleUpDownControl.Create(id, template, value, nameof(IoTrackItem.AveragingConstant))),
+                    Phone = Create(ioItem, ioConfiguration.Phone, ComboBoxControl.Create),
+                    Text = Create(ioItem, ioConfiguration.Text, TextBoxControl.Create),
+                    CanType = Create(ioItem, ioConfiguration.CanType, StateSwitchControl.CreateIo),
+                    CanSrc = Create(ioItem, ioConfiguration.CanSrc, StateSwitchControl.CreateIo),
+                    CanId = Create(ioItem, ioConfiguration.CanId, TextBoxControl.Create),
+                    DataMask = Create(ioItem, ioConfiguration.DataMask, BitMaskControl.Create),
+                    TimeInterval = Create(ioItem, ioConfiguration.TimeInterval, (id, template, value) => DoubleUpDownControl.Create(id, template, value, nameof(IoTrackItem.TimeInterval))),
+                    CustomOptions = isCustomIo
+                        ? ioConfiguration.CustomOptions?.Select(option => Create(ioItem, option, StateSwitchControl.CreateIo)).ToList()
+                        : null
                 };
 
                 visibilityDependence.OnIoElement(ioItem, trackItem);
                 Model.Items.Add(trackItem);
             }
+        }
+
+        /// <summary>
+        /// The item's control of one setting, with parameter id StartId + Offset and the
+        /// template's default; null when the configuration has no template for it.
+        /// </summary>
+        private static T Create<T>(IoItem ioItem, UiControl template, Func<int, UiControl, object, T> create)
+            where T : class
+        {
+            return template == null ? null : create(ioItem.StartId + template.Offset, template, template.Default);
         }
 
         /// <summary>

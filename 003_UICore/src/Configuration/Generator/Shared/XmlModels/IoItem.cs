@@ -7,6 +7,12 @@ namespace Configuration.Generator.Shared.XmlModels
     {
         public string Name { get; set; }
         public int IoId { get; set; }
+        /// <summary>
+        /// The first parameter id of the item's block of settings.
+        /// </summary>
+        public int StartId { get; set; }
+        public string Units { get; set; }
+        public int SmsEventId { get; set; }
         public string CustomIoItemName { get; set; }
         public string VisibilityDependOn { get; set; }
         public int VisibilityDependOnId { get; set; }

@@ -168,9 +168,10 @@ namespace Tests
         public void Names_that_are_no_port_throw()
         {
             Assert.Throws<ArgumentNullException>(() => PortFactory.Default.Create(null));
-            Assert.Throws<ArgumentException>(() => PortFactory.Default.Create("com7"));
+            Assert.Throws<ArgumentException>(() => PortFactory.Default.Create("ttyS7"));
             Assert.Throws<NotSupportedException>(() => PortFactory.Default.Create((PortType)7, "COM7"));
             Assert.Equal(PortType.COM, PortFactory.Default.Create("COM7").Type);
+            Assert.Equal(PortType.COM, PortFactory.Default.Create("com7").Type);
         }
     }
 

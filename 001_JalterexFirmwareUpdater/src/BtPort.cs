@@ -70,8 +70,13 @@ namespace Jalterex.FirmwareUpdater {
 
             WriteState state = new WriteState(this, _socket, cancellationToken);
             // The returned task completes from the socket callback or from cancellation, whichever
-            // comes first; TrySetResult makes the later of the two a no-op.
-            _socket.BeginSend(array, offset, count, SocketFlags.None, WriteState.Callback, state);
+            // comes first, or at once with false when BeginSend throws; TrySetResult makes the
+            // later of the two a no-op.
+            try {
+                _socket.BeginSend(array, offset, count, SocketFlags.None, WriteState.Callback, state);
+            } catch(Exception ex) {
+                state.OnFailed(ex);
+            }
 
             return state.Task;
         }
@@ -92,7 +97,11 @@ namespace Jalterex.FirmwareUpdater {
             }
 
             ReadState state = new ReadState(this, _socket, cancellationToken);
-            _socket.BeginReceive(array, offset, count, SocketFlags.None, ReadState.Callback, state);
+            try {
+                _socket.BeginReceive(array, offset, count, SocketFlags.None, ReadState.Callback, state);
+            } catch(Exception ex) {
+                state.OnFailed(ex);
+            }
 
             return state.Task;
         }
@@ -236,6 +245,12 @@ namespace Jalterex.FirmwareUpdater {
                 }
             }
 
+            public void OnFailed(Exception exception) {
+                Release();
+                _port.OnWriteError(exception);
+                _completion.TrySetResult(false);
+            }
+
             /// <summary>
             /// Only completes the task; the pending BeginSend is not aborted and may still finish
             /// later, when its result is discarded.
@@ -270,6 +285,12 @@ namespace Jalterex.FirmwareUpdater {
             }
 
             public Task<int> Task => _completion.Task;
+
+            public void OnFailed(Exception exception) {
+                Release();
+                _port.OnReadError(exception);
+                _completion.TrySetResult(-1);
+            }
 
             /// <summary>
             /// Completes with -1 while the BeginReceive stays outstanding; data it later receives

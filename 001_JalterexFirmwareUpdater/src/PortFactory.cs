@@ -94,9 +94,9 @@ namespace Jalterex.FirmwareUpdater
       if (name == null)
         throw new ArgumentNullException(nameof(name));
 
-      // This test is case-sensitive and uses the current culture. Any name not starting with
-      // upper-case "COM", including "com3", is created as a BlueTooth port.
-      if (name.StartsWith("COM"))
+      // The prefix check ignores case, as the sort above does, so "com3" is a COM port too. Any
+      // other name is created as a BlueTooth port.
+      if (name.StartsWith("COM", StringComparison.OrdinalIgnoreCase))
       {
         return Create(PortType.COM, name, deviceType);
       }

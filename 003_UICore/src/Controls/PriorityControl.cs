@@ -48,8 +48,7 @@ namespace UI.Core.Controls
         }
 
         /// <summary>
-        /// Moving the first item up gives a target index of -1, which ObservableCollection.Move
-        /// rejects with an exception.
+        /// Moving the first item up gives a target index of -1, which SavePriorities ignores.
         /// </summary>
         private void SwapUp(PrioritySwitchItem value)
         {
@@ -57,7 +56,7 @@ namespace UI.Core.Controls
         }
 
         /// <summary>
-        /// Moving the last item down gives a target index equal to Count, which Move also rejects.
+        /// Moving the last item down gives a target index equal to Count, which is ignored too.
         /// </summary>
         private void SwapDown(PrioritySwitchItem value)
         {
@@ -85,9 +84,13 @@ namespace UI.Core.Controls
                     continue;
                 }
                 var selectedItem = Collection.FirstOrDefault(x => x.Value == value);
-                // A value with no matching item gives IndexOf(null) = -1, and Move throws; a list
-                // longer than the collection also throws.
-                Collection.Move(Collection.IndexOf(selectedItem), i);
+                // A value with no item, such as a hidden one, is skipped, and a position past the
+                // end moves the item last, so the listed items still follow the stored order.
+                if (selectedItem == null)
+                {
+                    continue;
+                }
+                Collection.Move(Collection.IndexOf(selectedItem), Math.Min(i, Collection.Count - 1));
             }
         }
 
@@ -97,6 +100,11 @@ namespace UI.Core.Controls
         /// </summary>
         private void SavePriorities(int selectedItemIndex, int newItemIndex)
         {
+            // The first item cannot move up nor the last one down; the order stays as it is.
+            if (newItemIndex < 0 || newItemIndex >= Collection.Count)
+            {
+                return;
+            }
             Collection.Move(selectedItemIndex, newItemIndex);
 
             var priorityList = Collection.Select(c => c.Value);

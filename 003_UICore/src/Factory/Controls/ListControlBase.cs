@@ -42,9 +42,16 @@ namespace UI.Core.Factory.Controls
             {
                 if (_values != null)
                 {
-                    // The old collection is detached first, so it stops driving updates for this
-                    // control.
+                    // The old collection and its items are detached first, so they stop driving
+                    // updates for this control.
                     _values.CollectionChanged -= Values_CollectionChanged;
+                    foreach (T item in _values)
+                    {
+                        if (item != null)
+                        {
+                            item.PropertyChanged -= _notifyValuesPropertyChanged;
+                        }
+                    }
                 }
 
                 SetProperty(ref _values, value);
@@ -57,9 +64,19 @@ namespace UI.Core.Factory.Controls
         }
         private void Values_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            // Removed and replaced items stop driving updates; a Clear reports no old items.
+            foreach (T item in e.OldItems ?? new List<T>())
             {
-                // Only Add actions are handled. NewItems being null is treated as an empty list.
+                if (item != null)
+                {
+                    item.PropertyChanged -= _notifyValuesPropertyChanged;
+                }
+            }
+
+            if (e.Action != NotifyCollectionChangedAction.Remove)
+            {
+                // Added, replacing and moved items are handled. NewItems being null is treated as an
+                // empty list.
                 foreach (T item in e.NewItems! ?? new List<T>())
                 {
                     if (item != null)

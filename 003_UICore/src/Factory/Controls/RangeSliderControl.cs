@@ -97,7 +97,7 @@ namespace UI.Core.Factory.Controls
             }
         }
         /// <summary>
-        /// MinValue and MaxValue are checked once, at construction, by absolute value only.
+        /// MinValue and MaxValue are checked once, at construction.
         /// </summary>
         public int MaxValue { get; set; }
 
@@ -185,28 +185,27 @@ namespace UI.Core.Factory.Controls
         }
 
         /// <summary>
-        /// Compares by absolute value, so with negative ranges the order is by magnitude: -5 after
-        /// -3 passes, -3 after -5 throws. Disabled thumbs stay 0, so any enabled thumb with a
-        /// nonzero value before a disabled one fails the check.
+        /// Each enabled thumb must not be greater than the next enabled one; disabled thumbs stay
+        /// 0 and are not compared.
         /// </summary>
         private void CheckThumbsValueValidity()
         {
-            if (Math.Abs(FirstThumbValue) > Math.Abs(SecondThumbValue))
+            if (!SecondDisabled && FirstThumbValue > SecondThumbValue)
             {
                 throw new ArgumentOutOfRangeException(FirstThumbId.ToString(), "First Thumb value shouldn't be greater than second");
             }
             
-            if (Math.Abs(SecondThumbValue) > Math.Abs(ThirdThumbValue))
+            if (!ThirdDisabled && SecondThumbValue > ThirdThumbValue)
             {
                 throw new ArgumentOutOfRangeException(SecondThumbId.ToString(), "Second Thumb value shouldn't be greater than third");
             }
             
-            if (Math.Abs(ThirdThumbValue) > Math.Abs(FourthThumbValue))
+            if (!FourthDisabled && ThirdThumbValue > FourthThumbValue)
             {
                 throw new ArgumentOutOfRangeException(ThirdThumbId.ToString(), "Third Thumb value shouldn't be greater than fourth");
             }
             
-            if (Math.Abs(FourthThumbValue) > Math.Abs(FifthThumbValue))
+            if (!FifthDisabled && FourthThumbValue > FifthThumbValue)
             {
                 throw new ArgumentOutOfRangeException(FourthThumbId.ToString(), "Fourth Thumb value shouldn't be greater than fifth");
             }
@@ -314,8 +313,7 @@ namespace UI.Core.Factory.Controls
             MaxValue = rangeSlider.MaxValue;
             MinValue = rangeSlider.MinValue;
 
-            // Compares magnitudes, so Min -10 with Max 5 is rejected although -10 < 5.
-            if (Math.Abs(MinValue) >= Math.Abs(MaxValue))
+            if (MinValue >= MaxValue)
             {
                 throw new ArgumentOutOfRangeException(MinValue.ToString(), "MaxValue value should be greater then MinValue");
             }

@@ -74,19 +74,19 @@ namespace Jalterex.FirmwareUpdater
     }
 
     private static async Task<bool> EnterTransparentMode(
-      IPort handler,
+      IPort port,
       CancellationToken cancellationToken)
     {
       /* Enter transparent mode */
-      await handler.WriteStringAsync(EnterTranspRequest, cancellationToken).ConfigureAwait(false);
+      await port.WriteStringAsync(EnterTranspRequest, cancellationToken).ConfigureAwait(false);
 
       /* Check transparent mode started */
-      if (!(await handler.ReadStringAsync(Timeout, cancellationToken).ConfigureAwait(false))
+      if (!(await port.ReadStringAsync(Timeout, cancellationToken).ConfigureAwait(false))
         .Contains(EnterTranspResponse))
         return false;
 
       /* Dont need to wait for reply */
-      await handler.WriteStringAsync(StartYModemRequest, cancellationToken).ConfigureAwait(false);
+      await port.WriteStringAsync(StartYModemRequest, cancellationToken).ConfigureAwait(false);
 
       // True only confirms the transparent-mode reply. The result of the ymodem write is not
       // checked.

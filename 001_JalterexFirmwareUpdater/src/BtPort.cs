@@ -176,7 +176,7 @@ namespace Jalterex.FirmwareUpdater {
         /// <summary>
         /// Close(0) drops any unsent data at once instead of lingering.
         /// </summary>
-        private void Release(System.Net.Sockets.Socket socket) {
+        private void Release(Socket socket) {
             if(socket is not null) {
                 try {
                     socket.Close(0);

@@ -7,7 +7,7 @@ namespace Jalterex.FirmwareUpdater {
         /// Captures only the leading two to four dot-separated numbers; any suffix after them is
         /// ignored, so "1.2.3-beta" yields 1.2.3.
         /// </summary>
-        private static readonly Regex Regex = new Regex("^(?<Version>(\\d+)(\\.\\d+){1,3})", RegexOptions.Compiled | RegexOptions.CultureInvariant);
+        private static readonly Regex VersionRegex = new Regex("^(?<Version>(\\d+)(\\.\\d+){1,3})", RegexOptions.Compiled | RegexOptions.CultureInvariant);
         /// <summary>
         /// Placeholder with type Unknown, empty IMEI and version 0.0; returned instances are never
         /// null.
@@ -55,7 +55,7 @@ namespace Jalterex.FirmwareUpdater {
         /// </summary>
         private static Version ParseVersion(string version) {
 
-            Match match = Regex.Match(version);
+            Match match = VersionRegex.Match(version);
             if(!match.Success) {
                 return new Version();
             }

@@ -2,7 +2,6 @@ using NLog;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Jalterex.FirmwareUpdater;
 
 namespace Jalterex.FirmwareUpdater
 {

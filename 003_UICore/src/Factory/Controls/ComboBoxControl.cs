@@ -99,7 +99,7 @@ namespace UI.Core.Factory.Controls
                 {
                     comboBox.Collection.Add(new SelectableDynamicPropertyBase<int>(uiControl.CollectionConfiguration.Name, collectionItem.Text)
                     {
-                        PropertyId = uiControl.ParameterId.ToString(CultureInfo.InvariantCulture), Value = (int)TypeConverter.Convert(typeof(int), collectionItem.Value)
+                        PropertyId = uiControl.ParameterId.ToString(CultureInfo.InvariantCulture), Value = collectionItem.Value
                     });
                 }
             }
@@ -117,7 +117,7 @@ namespace UI.Core.Factory.Controls
                 {
                     comboBox.Collection.Add(new SelectableDynamicPropertyBase<int>(ioInfo.Label, ioInfo.ParameterId.ToString())
                     {
-                        PropertyId = uiControl.ParameterId.ToString(CultureInfo.InvariantCulture), CollectionName = string.Empty, Value = (int)TypeConverter.Convert(typeof(int), ioInfo.ParameterId)
+                        PropertyId = uiControl.ParameterId.ToString(CultureInfo.InvariantCulture), CollectionName = string.Empty, Value = ioInfo.ParameterId
                     });
                 }
             }
@@ -148,7 +148,7 @@ namespace UI.Core.Factory.Controls
                 {
                     comboBox.Collection.Add(new SelectableDynamicPropertyBase<int>(uiControl.CollectionConfiguration.Name, collectionItem.Text)
                     {
-                        PropertyId = parameterId.ToString(CultureInfo.InvariantCulture), Value = (int)TypeConverter.Convert(typeof(int), collectionItem.Value)
+                        PropertyId = parameterId.ToString(CultureInfo.InvariantCulture), Value = collectionItem.Value
                     });
                 }
             }

@@ -33,7 +33,7 @@ namespace UI.Core.Factory.Controls
                 enableUiControl.Label = $"{doutList.ItemsLabel} {i + 1}";
                 var newItem = new DoutListItem
                 {
-                    Enable = StateSwitchControl.CreateGeoFencing(enableUiControl.StartId + (enableUiControl.Offset * i) + moveOffset, doutList.Enable, 0.ToString(), doutList.ItemsLabel),
+                    Enable = StateSwitchControl.CreateGeoFencing(enableUiControl.StartId + (enableUiControl.Offset * i) + moveOffset, doutList.Enable, "0", doutList.ItemsLabel),
                     DoutOnDuration = IntegerUpDownControl.Create(dOutOnDurationUiControl.StartId + (dOutOnDurationUiControl.Offset * i) + moveOffset, dOutOnDurationUiControl, "0", "DoutOnDuration"),
                     DoutOffDuration = IntegerUpDownControl.Create(dOutOffDurationUiControl.StartId + (dOutOffDurationUiControl.Offset * i) + moveOffset, dOutOffDurationUiControl, "0", "DoutOffDuration"),
                     ActiveTime = IntegerUpDownControl.Create(activeTimeUiControl.StartId + (activeTimeUiControl.Offset * i) + moveOffset, activeTimeUiControl, "0", "ActiveTime"),

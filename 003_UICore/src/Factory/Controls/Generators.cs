@@ -82,12 +82,11 @@ namespace UI.Core.Factory.Controls
             switch (uiControl.GetType().Name)
             {
                 case "GroupBox":
-                    var controlItems = uiControl.NestedControls;
                     // Falls back to the group name when no label is set, and nested controls
                     // receive the same I/O info.
                     control = new GroupBoxControl(uiControl, uiControl.Label ?? uiControl.GroupName)
                     {
-                        Controls = GenerateControls(controlItems, ioInfos: ioInfos)
+                        Controls = GenerateControls(uiControl.NestedControls, ioInfos: ioInfos)
                     };
                     break;
                 case "Collection":
@@ -95,132 +94,102 @@ namespace UI.Core.Factory.Controls
                     // the masked variant.
                     if (string.IsNullOrEmpty(uiControl.CollectionConfiguration.Mask))
                     {
-                        var stateSwitchControl = StateSwitchControl.Create(uiControl, isTableControl);
-                        control = stateSwitchControl;
+                        control = StateSwitchControl.Create(uiControl, isTableControl);
                     }
                     else
                     {
-                        var stateMaskedControl = StateSwitchMaskedControl.Create(uiControl, isTableControl);
-                        control = stateMaskedControl;
+                        control = StateSwitchMaskedControl.Create(uiControl, isTableControl);
                     }
                     break;
                 case "CustomIoTable":
-                    var customIoControl = new CustomIoControl(uiControl, ConfigurationProvider);
-                    control = customIoControl;
+                    control = new CustomIoControl(uiControl, ConfigurationProvider);
                     break;
                 case "FileTransfer":
-                    var filetranfercontrol = FileTransferControl.Create(uiControl, showDialog);
-                    control = filetranfercontrol;
+                    control = FileTransferControl.Create(uiControl, showDialog);
                     break;
                 case "CanConfiguration":
-                    var canControl = CanConfigurationControl.Create(uiControl);
-                    control = canControl;
+                    control = CanConfigurationControl.Create(uiControl);
                     break;
                 case "Group":
-                    var subControls = uiControl.NestedControls;
-                    var groupControl = new GroupControl(uiControl.Orientation)
+                    control = new GroupControl(uiControl.Orientation)
                     {
-                        Controls = GenerateControls(subControls, ioInfos: null)
+                        Controls = GenerateControls(uiControl.NestedControls, ioInfos: null)
                     };
-
-                    control = groupControl;
                     break;
                 case "TableLabel":
-                    var tableLabelControl = new TableLabelControl(uiControl);
-                    control = tableLabelControl;
+                    control = new TableLabelControl(uiControl);
                     break;
                 case "TextBoxMasked":
-                    var textBoxMaskedControl = TextBoxMaskedControl.Create(uiControl);
-                    control = textBoxMaskedControl;
+                    control = TextBoxMaskedControl.Create(uiControl);
                     break;
                 case "TextBoxDomain":
-                    var textBoxDomainControl = TextBoxDomainControl.Create(uiControl);
-                    control = textBoxDomainControl;
+                    control = TextBoxDomainControl.Create(uiControl);
                     break;
                 case "BitMask":
-                    var bitMaskControl = BitMaskControl.Create(uiControl);
-                    control = bitMaskControl;
+                    control = BitMaskControl.Create(uiControl);
                     break;
                 case "DropDownList":
-                    var comboBoxControl = ComboBoxControl.Create(uiControl, (List<IoInfo>)null);
-                    control = comboBoxControl;
+                    control = ComboBoxControl.Create(uiControl);
                     break;
                 case "List":
-                    var listControl = ListControl.Create(uiControl);
-                    control = listControl;
+                    control = ListControl.Create(uiControl);
                     break;
                 case "Lls":
-                    var llsControl = LlsControl.Create(uiControl);
-                    control = llsControl;
+                    control = LlsControl.Create(uiControl);
                     break;
                 case "NumberInput":
                     // Parameter type is matched case-insensitively; any unlisted or missing type
                     // falls back to the plain integer input.
                     if (string.Equals(uiControl.ParameterType, "double", StringComparison.OrdinalIgnoreCase))
                     {
-                        var doubleUpDownControl = DoubleUpDownControl.Create(uiControl, string.Empty);
-                        control = doubleUpDownControl;
+                        control = DoubleUpDownControl.Create(uiControl, string.Empty);
                     }
                     else if (string.Equals(uiControl.ParameterType, "int64", StringComparison.OrdinalIgnoreCase))
                     {
-                        var longUpDownControl = LongUpDownControl.Create(uiControl);
-                        control = longUpDownControl;
+                        control = LongUpDownControl.Create(uiControl);
                     }
                     else if (string.Equals(uiControl.ParameterType, "uint32", StringComparison.OrdinalIgnoreCase))
                     {
-                        var intUpDownControl = UIntegerUpDownControl.Create(uiControl);
-                        control = intUpDownControl;
+                        control = UIntegerUpDownControl.Create(uiControl);
                     }
                     else
                     {
-                        var intUpDownControl = IntegerUpDownControl.Create(uiControl, string.Empty);
-                        control = intUpDownControl;
+                        control = IntegerUpDownControl.Create(uiControl, string.Empty);
                     }
                     break;
                 case "TextBox":
                 case "Mac":
                 case "Pin":
-                    var textBoxControl = TextBoxControl.Create(uiControl);
-                    control = textBoxControl;
+                    control = TextBoxControl.Create(uiControl);
                     break;
                 case "TabGroup":
-                    var nestedTabControls = uiControl.NestedControls;
-                    var tabItems = GenerateTabItems(nestedTabControls);
-                    var tabControl = new UI.Core.Factory.Controls.TabControl(uiControl.WikiUrl)
+                    control = new UI.Core.Factory.Controls.TabControl(uiControl.WikiUrl)
                     {
-                        TabItems = tabItems
+                        TabItems = GenerateTabItems(uiControl.NestedControls)
                     };
-                    control = tabControl;
                     break;
                 case "PrioritySwitch":
-                    var prioritySwitchControl = PrioritySwitchControlFactory.Create(uiControl);
-                    control = prioritySwitchControl;
+                    control = PrioritySwitchControlFactory.Create(uiControl);
                     break;
                 case "TableControl":
                     // These casts yield null if the model is not of the expected class despite its
                     // name.
-                    var dynamicTableControl = DynamicTableControl.Create(uiControl as TableControl);
-                    control = dynamicTableControl;
+                    control = DynamicTableControl.Create(uiControl as TableControl);
                     break;
                 case "CalculatorModel":
-                    var calculatorControl = CalculatorControl.Create(uiControl as CalculatorModel);
-                    control = calculatorControl;
+                    control = CalculatorControl.Create(uiControl as CalculatorModel);
                     break;
                 case "ButtonModel":
-                    var buttonsControl = ButtonControl.Create(uiControl as ButtonModel);
-                    control = buttonsControl;
+                    control = ButtonControl.Create(uiControl as ButtonModel);
                     break;
                 case "RangeSliderModel":
-                    var rangeSliderControl = RangeSliderControl.Create(uiControl as RangeSliderModel);
-                    control = rangeSliderControl;
+                    control = RangeSliderControl.Create(uiControl as RangeSliderModel);
                     break;
                 case "AutoScan":
-                    var autoScanControl = AutoScanControl.Create();
-                    control = autoScanControl;
+                    control = AutoScanControl.Create();
                     break;
                 case "CustomIoScenarioCollection":
-                    var customIoScenarioCollectionControl = CustomIoScenarioCollectionControl.Create(uiControl as CustomIoScenarioCollection, ioInfos);
-                    control = customIoScenarioCollectionControl;
+                    control = CustomIoScenarioCollectionControl.Create(uiControl as CustomIoScenarioCollection, ioInfos);
                     break;
             }
 

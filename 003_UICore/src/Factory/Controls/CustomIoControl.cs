@@ -19,7 +19,7 @@ namespace UI.Core.Factory.Controls
     {
         private readonly IoGenerator _ioGenerator;
         private string _header;
-        private string _LocalizationKey;
+        private string _localizationKey;
         private string _text;
 
         public CustomIoControl(UiControl uiControl, IConfigurationProvider configurationProvider)
@@ -48,13 +48,13 @@ namespace UI.Core.Factory.Controls
         {
             var result = configurationProvider.Provide();
 
-            foreach (var cio in result.Value.IoConfigurations)
+            foreach (var ioConfiguration in result.Value.IoConfigurations)
             {
                 // Shallow copy so that filtering IoItems does not change the shared configuration
                 // returned by the provider.
-                var clonedConfiguration = (IoConfiguration)cio.ShallowCopy();
+                var clonedConfiguration = (IoConfiguration)ioConfiguration.ShallowCopy();
                 // Keeps only the IO items that belong to this control's custom item name.
-                clonedConfiguration.IoItems = cio.IoItems.FindAll(x => x.CustomIoItemName == uiControl.CustomIoItemName);
+                clonedConfiguration.IoItems = ioConfiguration.IoItems.FindAll(x => x.CustomIoItemName == uiControl.CustomIoItemName);
                 _ioGenerator.CreateControls(clonedConfiguration, true);
             }
         }
@@ -70,8 +70,8 @@ namespace UI.Core.Factory.Controls
 
         public string LocalizationKey
         {
-            get => _LocalizationKey;
-            set => SetProperty(ref _LocalizationKey, value);
+            get => _localizationKey;
+            set => SetProperty(ref _localizationKey, value);
         }
 
         public string Text

@@ -39,9 +39,9 @@ namespace UI.Core.Factory.Controls
         public override ControlType ControlType => ControlType.ScenarioCollection;
 
 
-        public static ControlBase Create(CustomIoScenarioCollection scenarioControl, IEnumerable<IoInfo> ioInfos)
+        public static ControlBase Create(CustomIoScenarioCollection scenarioCollection, IEnumerable<IoInfo> ioInfos)
         {
-            return new CustomIoScenarioCollectionControl(scenarioControl.CustomIoScenarios, ioInfos);
+            return new CustomIoScenarioCollectionControl(scenarioCollection.CustomIoScenarios, ioInfos);
         }
 
 

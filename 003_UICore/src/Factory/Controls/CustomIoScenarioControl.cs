@@ -16,7 +16,6 @@ using WPF.Base;
 using UI.Core.Factory.DynamicProperties;
 using UI.Core.Helpers.Types;
 using UI.Core.Controls.Dependencies;
-using TypeConverter = UI.Core.Helpers.Types.TypeConverter;
 
 namespace UI.Core.Factory.Controls
 {
@@ -39,35 +38,35 @@ namespace UI.Core.Factory.Controls
         private StateSwitchControl _ignore;
         private StateSwitchControl _logic;
 
-        public CustomIoScenarioControl(CustomIoScenario scenarioControl, IEnumerable<IoInfo> ioInfos, Action<int, int, int> sourceChangedAction)
+        public CustomIoScenarioControl(CustomIoScenario scenario, IEnumerable<IoInfo> ioInfos, Action<int, int, int> sourceChangedAction)
         {
-            var visualDependence = ResourceLocator.GetInstance<IVisibilityDependence>();
+            var visibilityDependence = ResourceLocator.GetInstance<IVisibilityDependence>();
             _sourceChangedAction = sourceChangedAction;
             _ioInfos = ioInfos;
-            GroupName = scenarioControl.GroupName;
-            ValidationRule = scenarioControl.Validate;
-            Disabled = scenarioControl.Disabled;
-            ReadOnly = scenarioControl.ReadOnly;
-            SourceControl = ComboBoxControl.Create(scenarioControl, _ioInfos.ToList());
-            OperandControl = ComboBoxControl.Create(scenarioControl.Operand);
-            visualDependence.OnControl(scenarioControl.Operand, OperandControl);
-            LowLevelControl = IntegerUpDownControl.Create(scenarioControl.LowLevel, "LowLevel");
-            visualDependence.OnControl(scenarioControl.LowLevel, LowLevelControl);
-            HighLevelControl = IntegerUpDownControl.Create(scenarioControl.HighLevel, "HighLevel");
-            visualDependence.OnControl(scenarioControl.HighLevel, HighLevelControl);
-            ActivationDelayControl = IntegerUpDownControl.Create(scenarioControl.ActivationDelay, "ActivationDelay");
-            visualDependence.OnControl(scenarioControl.ActivationDelay, ActivationDelayControl);
+            GroupName = scenario.GroupName;
+            ValidationRule = scenario.Validate;
+            Disabled = scenario.Disabled;
+            ReadOnly = scenario.ReadOnly;
+            SourceControl = ComboBoxControl.Create(scenario, _ioInfos.ToList());
+            OperandControl = ComboBoxControl.Create(scenario.Operand);
+            visibilityDependence.OnControl(scenario.Operand, OperandControl);
+            LowLevelControl = IntegerUpDownControl.Create(scenario.LowLevel, "LowLevel");
+            visibilityDependence.OnControl(scenario.LowLevel, LowLevelControl);
+            HighLevelControl = IntegerUpDownControl.Create(scenario.HighLevel, "HighLevel");
+            visibilityDependence.OnControl(scenario.HighLevel, HighLevelControl);
+            ActivationDelayControl = IntegerUpDownControl.Create(scenario.ActivationDelay, "ActivationDelay");
+            visibilityDependence.OnControl(scenario.ActivationDelay, ActivationDelayControl);
 
-            if (scenarioControl.Ignore != null)
+            if (scenario.Ignore != null)
             {
-                Ignore = StateSwitchControl.Create(scenarioControl.Ignore, false);
-                visualDependence.OnControl(scenarioControl.Ignore, Ignore);
+                Ignore = StateSwitchControl.Create(scenario.Ignore, false);
+                visibilityDependence.OnControl(scenario.Ignore, Ignore);
             }
 
-            if (scenarioControl.Logic != null)
+            if (scenario.Logic != null)
             {
-                Logic = StateSwitchControl.Create(scenarioControl.Logic, false);
-                visualDependence.OnControl(scenarioControl.Logic, Logic);
+                Logic = StateSwitchControl.Create(scenario.Logic, false);
+                visibilityDependence.OnControl(scenario.Logic, Logic);
             }
 
             // Selects the first IO info, or 0 when there is none, before the handlers are
@@ -127,31 +126,31 @@ namespace UI.Core.Factory.Controls
             get => _logic;
             set => SetProperty(ref _logic, value);
         }
-        public static ControlBase Create(CustomIoScenario scenarioControl, IEnumerable<IoInfo> ioInfos, Action<int, int, int> sourceChangeAction)
+        public static ControlBase Create(CustomIoScenario scenario, IEnumerable<IoInfo> ioInfos, Action<int, int, int> sourceChangedAction)
         {
             // Forces the source parameter to int32, because the handlers cast the source property
             // to Int32DynamicProperty.
-            scenarioControl.ParameterType = "int32";
-            return new CustomIoScenarioControl(scenarioControl, ioInfos, sourceChangeAction);
+            scenario.ParameterType = "int32";
+            return new CustomIoScenarioControl(scenario, ioInfos, sourceChangedAction);
         }
 
         private void SourceControl_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var senderObject = (Int32DynamicProperty)sender;
+            var sourceProperty = (Int32DynamicProperty)sender;
             // Unknown source ids leave limits and operands untouched.
-            IoInfo assosiatedIoInfo = _ioInfos.FirstOrDefault(i => i.ParameterId == senderObject.Value);
-            if (assosiatedIoInfo == null)
+            IoInfo associatedIoInfo = _ioInfos.FirstOrDefault(i => i.ParameterId == sourceProperty.Value);
+            if (associatedIoInfo == null)
             {
                 return;
             }
 
-            ((Int32DynamicProperty)LowLevelControl.Property).MinValue = (int)assosiatedIoInfo.LowMin;
-            ((Int32DynamicProperty)HighLevelControl.Property).MaxValue = (int)assosiatedIoInfo.HighMax;
+            ((Int32DynamicProperty)LowLevelControl.Property).MinValue = (int)associatedIoInfo.LowMin;
+            ((Int32DynamicProperty)HighLevelControl.Property).MaxValue = (int)associatedIoInfo.HighMax;
             // Operands are rebuilt for each source; "Monitoring" entries are left out, and values
             // are numbered from zero in list order.
             OperandControl.Collection.Clear();
             int index = 0;
-            foreach (var item in assosiatedIoInfo.CollectionItems.Where(c => !c.Text.Equals("Monitoring", StringComparison.OrdinalIgnoreCase)))
+            foreach (var item in associatedIoInfo.CollectionItems.Where(c => !c.Text.Equals("Monitoring", StringComparison.OrdinalIgnoreCase)))
             {
                 OperandControl.Collection.Add(new SelectableDynamicPropertyBase<int>(string.Empty, item.Text)
                 {
@@ -162,8 +161,8 @@ namespace UI.Core.Factory.Controls
             }
             // Tell sibling scenarios before _sourceOldValue is overwritten, so they receive the
             // released source.
-            _sourceChangedAction?.Invoke(senderObject.Id, senderObject.Value, _sourceOldValue);
-            _sourceOldValue = senderObject.Value;
+            _sourceChangedAction?.Invoke(sourceProperty.Id, sourceProperty.Value, _sourceOldValue);
+            _sourceOldValue = sourceProperty.Value;
             // Committing 1 and then 0 makes sure a change is raised even if 0 was already
             // selected, so the first operand is applied to the new list.
             OperandControl.CommitValue(1);
@@ -195,21 +194,21 @@ namespace UI.Core.Factory.Controls
         {
             if (SourceControl.Collection.FirstOrDefault(i => i.Value == oldValue) == null)
             {
-                var newValueProperty = _ioInfos.FirstOrDefault(i => i.ParameterId == oldValue);
-                if (newValueProperty != null)
+                var releasedIoInfo = _ioInfos.FirstOrDefault(i => i.ParameterId == oldValue);
+                if (releasedIoInfo != null)
                 {
-                    SourceControl.Collection.Add(new SelectableDynamicPropertyBase<int>(string.Empty, newValueProperty.ParameterId.ToString())
+                    SourceControl.Collection.Add(new SelectableDynamicPropertyBase<int>(string.Empty, releasedIoInfo.ParameterId.ToString())
                     {
                         PropertyId = SourceControl.Property.Id.ToString(CultureInfo.InvariantCulture),
-                        Value = (int)TypeConverter.Convert(typeof(int), newValueProperty.ParameterId)
+                        Value = releasedIoInfo.ParameterId
                     });
                 }
             }
 
-            var cellToRemove = SourceControl.Collection.FirstOrDefault(i => i.Value == value);
-            if (cellToRemove != null)
+            var takenItem = SourceControl.Collection.FirstOrDefault(i => i.Value == value);
+            if (takenItem != null)
             {
-                SourceControl.Collection.Remove(cellToRemove);
+                SourceControl.Collection.Remove(takenItem);
                 if ((int)SourceControl.Property.GetValue() == value)
                 {
                     var newSelectedItem = SourceControl.Collection.FirstOrDefault();

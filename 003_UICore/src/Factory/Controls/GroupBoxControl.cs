@@ -90,11 +90,11 @@ namespace UI.Core.Factory.Controls
         {
             var controls = new List<ControlBase>();
 
-            foreach (var group in Controls.OfType<TabControl>())
+            foreach (var tabControl in Controls.OfType<TabControl>())
             {
-                foreach (var item in group.TabItems)
+                foreach (var tabItem in tabControl.TabItems)
                 {
-                    foreach (var control in item.Content)
+                    foreach (var control in tabItem.Content)
                     {
                         if (control.AllowIoScan)
                         {

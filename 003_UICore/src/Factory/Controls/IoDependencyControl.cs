@@ -60,9 +60,9 @@ namespace UI.Core.Factory.Controls
                 // Each selector gets its own set of entry objects. Hiding an entry in one selector
                 // therefore leaves it visible in the selector where it was picked.
                 var ioCollection = new ObservableCollection<SelectableDynamicPropertyBase<int>>(
-                    ioItems.Select(i => new SelectableDynamicPropertyBase<int>(string.Empty, i.Name)
+                    ioItems.Select(ioItem => new SelectableDynamicPropertyBase<int>(string.Empty, ioItem.Name)
                     {
-                        Value = i.IoId
+                        Value = ioItem.IoId
                     }));
 
                 // Ids are handed out in pairs: the I/O selector takes startId + 2 * i and its mode

@@ -86,27 +86,27 @@ namespace UI.Core.Factory.Controls
                         return;
                     }
 
-                    var array = Converters.StringToByteArray(mask);
+                    var maskBytes = Converters.StringToByteArray(mask);
 
                     // Reversing puts the last hex byte first, so bit 0 is the low bit of the
-                    // rightmost byte: mask "0102" allows 0 and 9.
+                    // rightmost byte: mask "0102" allows 1 and 8.
                     if (BitConverter.IsLittleEndian)
                     {
-                        array = array.Reverse().ToArray();
+                        maskBytes = maskBytes.Reverse().ToArray();
                     }
 
-                    BitArray b = new BitArray(array);
-                    int[] bits = b.Cast<bool>().Select(bit => bit ? 1 : 0).ToArray();
+                    BitArray maskBits = new BitArray(maskBytes);
+                    int[] bits = maskBits.Cast<bool>().Select(bit => bit ? 1 : 0).ToArray();
 
                     // A byte counter wraps past 255, so masks over 32 bytes repeat values.
-                    byte k = 0;
+                    byte bitValue = 0;
                     foreach (int bit in bits)
                     {
                         if (bit == 1)
                         {
-                            AddAllowedValue(k);
+                            AddAllowedValue(bitValue);
                         }
-                        k++;
+                        bitValue++;
                     }
 
                 }, nameof(Mask));

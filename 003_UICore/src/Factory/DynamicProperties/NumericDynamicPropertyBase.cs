@@ -46,25 +46,25 @@ namespace UI.Core.Factory.DynamicProperties
         /// </summary>
         private static T ReadStaticField(string name)
         {
-            FieldInfo field_info = typeof(T).GetField(name, BindingFlags.Public | BindingFlags.Static);
-            if (field_info == null)
+            FieldInfo field = typeof(T).GetField(name, BindingFlags.Public | BindingFlags.Static);
+            if (field == null)
                 throw new InvalidOperationException(
                     "Invalid type argument for NumericUpDown<T>: " + typeof(T).Name);
-            return (T)field_info.GetValue(null);
+            return (T)field.GetValue(null);
         }
         protected NumericDynamicPropertyBase()
         {
             // The rules read the fields at check time, so later limit changes, such as those made
             // by rules, apply to the next assignment.
-            ValidationRules.Add(new PropertyValidationRule<T>(v => v.CompareTo(_minValue) < default(int), _ => _minValue));
-            ValidationRules.Add(new PropertyValidationRule<T>(v => v.CompareTo(_maxValue) > default(int), _ => _maxValue));
+            ValidationRules.Add(new PropertyValidationRule<T>(v => v.CompareTo(_minValue) < 0, _ => _minValue));
+            ValidationRules.Add(new PropertyValidationRule<T>(v => v.CompareTo(_maxValue) > 0, _ => _maxValue));
         }
 
-        protected NumericDynamicPropertyBase(string localizationKey, object value, object increament, object minValue, object maxValue, object fontSize) : this()
+        protected NumericDynamicPropertyBase(string localizationKey, object value, object increment, object minValue, object maxValue, object fontSize) : this()
         {
             LocalizationKey = localizationKey;
             Text = Translator.Translate(localizationKey);
-            Increment = (T)TypeConverter.Convert(typeof(T), increament);
+            Increment = (T)TypeConverter.Convert(typeof(T), increment);
             // A limit equal to decimal.MinValue or decimal.MaxValue means no limit and is replaced
             // by the type's own bound; this cast requires the limits to arrive boxed as decimal.
             MinValue = (T)TypeConverter.Convert(typeof(T), (decimal)minValue == decimal.MinValue ? GenericMinValue : minValue);
@@ -75,11 +75,11 @@ namespace UI.Core.Factory.DynamicProperties
             FontSize = (T)TypeConverter.Convert(typeof(T), fontSize);
         }
 
-        protected NumericDynamicPropertyBase(string localizationKey, T value, T increament, T minValue, T maxValue, T fontSize) : this()
+        protected NumericDynamicPropertyBase(string localizationKey, T value, T increment, T minValue, T maxValue, T fontSize) : this()
         {
             LocalizationKey = localizationKey;
             Text = Translator.Translate(localizationKey);
-            Increment = increament;
+            Increment = increment;
             MinValue = minValue;
             MaxValue = maxValue;
             Value = value;

@@ -36,12 +36,12 @@ namespace UI.Core.Factory.Extensions
                 dataTable.Columns.Add(dataColumn);
             }
 
-            for (var columnCount = 0; columnCount < columns[0].UiControls.Count; columnCount++)
+            for (var rowIndex = 0; rowIndex < columns[0].UiControls.Count; rowIndex++)
             {
                 var row = new object[columns.Count];
-                for (var columnsCount = 0; columnsCount < columns.Count; columnsCount++)
+                for (var columnIndex = 0; columnIndex < columns.Count; columnIndex++)
                 {
-                    row[columnsCount] = columnItems[columnsCount][columnCount];
+                    row[columnIndex] = columnItems[columnIndex][rowIndex];
                 }
                 dataTable.Rows.Add(row);
             }

@@ -13,15 +13,15 @@ namespace Tests
     [Collection("Translator")]
     public class ResourcesLibraryTests
     {
-        // The shipped family folder: <repo>/002_ResourcesLibrary/src/Configurations.
+        // The shipped family folder: <repo>/ResourcesLibrary/src/Configurations.
         private static string ConfigurationsFolder()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "002_ResourcesLibrary")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "ResourcesLibrary")))
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "002_ResourcesLibrary", "src", "Configurations");
+            return Path.Combine(dir.FullName, "ResourcesLibrary", "src", "Configurations");
         }
 
         private static CultureInfo Culture(string name) => name == "" ? CultureInfo.InvariantCulture : new CultureInfo(name);
